@@ -6,19 +6,19 @@ using UnityEngine;
 /// </summary>
 public class ObjectGenerator : MonoBehaviour {
 
-    public GameManager GM;
-    public GameObject CollectPrefab;
-    public Transform[] SpawnPoints;
-    public int ObjectCount;
-    public int totalObjects;
+	public GameManager GM;
+	public GameObject CollectPrefab;
+	public Transform[] SpawnPoints;
+	public int ObjectCount;
+	public int totalObjects;
 
 	// Use this for initialization
 	void Start () {
-        for (int i = 0; i < SpawnPoints.Length; i++)
-        {
-            Instantiate(CollectPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
-        }
-        totalObjects = SpawnPoints.Length;
-        GM.ObjCounterText.text = "0/" + totalObjects;
+		for (int i = 0; i < SpawnPoints.Length; i++)
+		{
+			Instantiate(CollectPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
+		}
+		totalObjects = SpawnPoints.Length;
+		GM.ObjCounterText.text = "0/" + totalObjects;
 	}
 }

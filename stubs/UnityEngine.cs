@@ -8,192 +8,185 @@ using System.Reflection;
 
 namespace UnityEngine;
 
-/// <summary>
-/// The host's part: Awake, Start, FixedUpdate and Update on the scripts of active objects,
-/// then the coroutines and delayed Destroys that are due, frame by frame.
-/// </summary>
+// The host's part: Awake, Start, FixedUpdate and Update on the scripts of active objects, then
+// the coroutines and delayed Destroys that are due, frame by frame.
 public static class Engine
 {
-    const double Eps = 1e-3;
-    internal static List<GameObject> Objects = new();
-    static List<(Action act, double at)> timed = new();
-    static HashSet<MonoBehaviour> awoken = new(), started = new();
-    static double now;
+	const double Eps = 1e-3;
+	internal static List<GameObject> Objects = new();
+	static List<(Action act, double at)> timed = new();
+	static HashSet<MonoBehaviour> awoken = new(), started = new();
+	static double now;
 
-    /// <summary>Empties the scene before a new one is built.</summary>
-    public static void Load()
-    {
-        Objects.Clear(); timed.Clear(); awoken.Clear(); started.Clear();
-    }
+	// Empties the scene before a new one is built.
+	public static void Load()
+	{
+		Objects.Clear(); timed.Clear(); awoken.Clear(); started.Clear();
+	}
 
-    /// <summary>Runs frames of Time.deltaTime until the given seconds have passed.</summary>
-    public static void Run(float seconds)
-    {
-        for (double end = now + seconds - Eps; now < end; ) Frame();
-    }
+	public static void Run(float seconds)
+	{
+		for (double end = now + seconds - Eps; now < end; ) Frame();
+	}
 
-    static List<MonoBehaviour> Scripts() =>
-        Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+	static List<MonoBehaviour> Scripts() =>
+		Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-    static void Frame()
-    {
-        // Every Awake before any Start; scripts woken or enabled by a Start get theirs too.
-        for (bool again = true; again; )
-        {
-            again = false;
-            foreach (MonoBehaviour b in Scripts()) if (awoken.Add(b)) { Call(b, "Awake"); again = true; }
-            foreach (MonoBehaviour b in Scripts()) if (b.enabled && started.Add(b)) { Call(b, "Start"); again = true; }
-        }
-        foreach (MonoBehaviour b in Scripts()) if (b.enabled) Call(b, "FixedUpdate");
-        foreach (MonoBehaviour b in Scripts()) if (b.enabled) Call(b, "Update");
-        now += Time.deltaTime;
-        foreach (var t in timed.FindAll(t => t.at <= now + Eps)) { timed.Remove(t); t.act(); }
-    }
+	static void Frame()
+	{
+		// Every Awake before any Start; scripts woken or enabled by a Start get theirs too.
+		for (bool again = true; again; )
+		{
+			again = false;
+			foreach (MonoBehaviour b in Scripts()) if (awoken.Add(b)) { Call(b, "Awake"); again = true; }
+			foreach (MonoBehaviour b in Scripts()) if (b.enabled && started.Add(b)) { Call(b, "Start"); again = true; }
+		}
+		foreach (MonoBehaviour b in Scripts()) if (b.enabled) Call(b, "FixedUpdate");
+		foreach (MonoBehaviour b in Scripts()) if (b.enabled) Call(b, "Update");
+		now += Time.deltaTime;
+		foreach (var t in timed.FindAll(t => t.at <= now + Eps)) { timed.Remove(t); t.act(); }
+	}
 
-    internal static void Call(MonoBehaviour b, string method, params object[] args) =>
-        b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            ?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+	internal static void Call(MonoBehaviour b, string method, params object[] args) =>
+		b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
 
-    internal static void Later(float seconds, Action act) => timed.Add((act, now + seconds));
+	internal static void Later(float seconds, Action act) => timed.Add((act, now + seconds));
 
-    internal static void Step(IEnumerator routine)
-    {
-        if (routine.MoveNext()) Later((routine.Current as WaitForSeconds)?.seconds ?? 0f, () => Step(routine));
-    }
+	internal static void Step(IEnumerator routine)
+	{
+		if (routine.MoveNext()) Later((routine.Current as WaitForSeconds)?.seconds ?? 0f, () => Step(routine));
+	}
 }
 
 public class Object
 {
-    internal bool destroyed;
-    public virtual string name { get; set; }
+	internal bool destroyed;
+	public virtual string name { get; set; }
 
-    public static implicit operator bool(Object o) => o != null && !o.destroyed;
+	public static implicit operator bool(Object o) => o != null && !o.destroyed;
 
-    public static void Destroy(Object obj, float t = 0f) => Engine.Later(t, () => obj.destroyed = true);
+	public static void Destroy(Object obj, float t = 0f) => Engine.Later(t, () => obj.destroyed = true);
 
-    /// <summary>An active copy of the object with its children and components.</summary>
-    public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-    {
-        GameObject copy = Copy(original, null);
-        copy.name += "(Clone)";
-        copy.SetActive(true);
-        copy.transform.position = position;
-        copy.transform.rotation = rotation;
-        return copy;
-    }
+	// An active copy of the object with its children and components.
+	public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+	{
+		GameObject copy = Copy(original, null);
+		copy.name += "(Clone)";
+		copy.SetActive(true);
+		copy.transform.position = position;
+		copy.transform.rotation = rotation;
+		return copy;
+	}
 
-    static GameObject Copy(GameObject original, Transform parent)
-    {
-        GameObject copy = new GameObject(original.name) { tag = original.tag };
-        copy.SetActive(original.activeSelf);
-        foreach (Component c in original.components)
-            if (!(c is Transform)) copy.Add((Component)c.MemberwiseClone());
-        copy.transform.parent = parent;
-        copy.transform.local = original.transform.local;
-        foreach (Transform child in original.transform.children) Copy(child.gameObject, copy.transform);
-        return copy;
-    }
+	static GameObject Copy(GameObject original, Transform parent)
+	{
+		GameObject copy = new GameObject(original.name) { tag = original.tag };
+		copy.SetActive(original.activeSelf);
+		foreach (Component c in original.components)
+			if (!(c is Transform)) copy.Add((Component)c.MemberwiseClone());
+		copy.transform.parent = parent;
+		copy.transform.local = original.transform.local;
+		foreach (Transform child in original.transform.children) Copy(child.gameObject, copy.transform);
+		return copy;
+	}
 }
 
 public class GameObject : Object
 {
-    internal List<Component> components = new();
-    public string tag = "Untagged";
-    public bool activeSelf { get; private set; } = true;
-    public Transform transform;
+	internal List<Component> components = new();
+	public string tag = "Untagged";
+	public bool activeSelf { get; private set; } = true;
+	public Transform transform;
 
-    public GameObject(string name)
-    {
-        this.name = name;
-        transform = AddComponent<Transform>();
-        Engine.Objects.Add(this);
-    }
+	public GameObject(string name)
+	{
+		this.name = name;
+		transform = AddComponent<Transform>();
+		Engine.Objects.Add(this);
+	}
 
-    public GameObject gameObject => this;
-    public bool activeInHierarchy =>
-        activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+	public GameObject gameObject => this;
+	public bool activeInHierarchy =>
+		activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-    public void SetActive(bool value) => activeSelf = value;
-    public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-    public T AddComponent<T>() where T : Component, new() => Add(new T());
+	public void SetActive(bool value) => activeSelf = value;
+	public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+	public T AddComponent<T>() where T : Component, new() => Add(new T());
 
-    internal T Add<T>(T c) where T : Component
-    {
-        c.gameObject = this;
-        components.Add(c);
-        return c;
-    }
+	internal T Add<T>(T c) where T : Component
+	{
+		c.gameObject = this;
+		components.Add(c);
+		return c;
+	}
 
-    public static GameObject Find(string name) => Engine.Objects.Find(o => o.name == name && o.activeInHierarchy);
+	public static GameObject Find(string name) => Engine.Objects.Find(o => o.name == name && o.activeInHierarchy);
 
-    /// <summary>Calls the named method on the scripts of an active object.</summary>
-    public void SendMessage(string methodName, object value)
-    {
-        if (activeInHierarchy)
-            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) Engine.Call(b, methodName, value);
-    }
+	public void SendMessage(string methodName, object value)
+	{
+		if (activeInHierarchy)
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) Engine.Call(b, methodName, value);
+	}
 }
 
 public class Component : Object
 {
-    public GameObject gameObject { get; internal set; }
-    public Transform transform => gameObject.transform;
-    public string tag => gameObject.tag;
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
-    public T GetComponent<T>() => gameObject.GetComponent<T>();
+	public GameObject gameObject { get; internal set; }
+	public Transform transform => gameObject.transform;
+	public string tag => gameObject.tag;
+	public override string name { get => gameObject.name; set => gameObject.name = value; }
+	public T GetComponent<T>() => gameObject.GetComponent<T>();
 }
 
 public class Behaviour : Component
 {
-    public bool enabled = true;
+	public bool enabled = true;
 }
 
 public class MonoBehaviour : Behaviour
 {
-    /// <summary>Runs the routine to its first yield now; it resumes when its wait is over.</summary>
-    public void StartCoroutine(IEnumerator routine) => Engine.Step(routine);
-    public static void print(object message) => Console.WriteLine(message);
+	// Runs the routine to its first yield now; it resumes when its wait is over.
+	public void StartCoroutine(IEnumerator routine) => Engine.Step(routine);
+	public static void print(object message) => Console.WriteLine(message);
 }
 
-/// <summary>A child's position follows its parent's; rotations are kept, not composed.</summary>
+// A child's position follows its parent's; rotations are kept, not composed.
 public class Transform : Component
 {
-    Transform up;
-    internal Vector3 local;
-    internal List<Transform> children = new();
-    public Quaternion rotation;
+	Transform up;
+	internal Vector3 local;
+	internal List<Transform> children = new();
+	public Quaternion rotation;
 
-    public Transform parent
-    {
-        get => up;
-        set
-        {
-            Vector3 p = position;
-            up?.children.Remove(this);
-            up = value;
-            value?.children.Add(this);
-            position = p;
-        }
-    }
+	public Transform parent
+	{
+		get => up;
+		set
+		{
+			up?.children.Remove(this);
+			up = value;
+			value?.children.Add(this);
+		}
+	}
 
-    public Vector3 position
-    {
-        get => up == null ? local : up.position + local;
-        set => local = up == null ? value : value - up.position;
-    }
+	public Vector3 position
+	{
+		get => up == null ? local : up.position + local;
+		set => local = up == null ? value : value - up.position;
+	}
 
-    public Transform root => up == null ? this : up.root;
-    public Transform FindChild(string name) => children.Find(c => c.name == name);
+	public Transform root => up == null ? this : up.root;
+	public Transform FindChild(string name) => children.Find(c => c.name == name);
 }
 
-public struct Vector3
+public struct Vector3(float x, float y, float z)
 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+	public float x = x, y = y, z = z;
+	public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+	public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
 
 public struct Quaternion { }
@@ -205,30 +198,28 @@ public class Animator : Behaviour { }
 
 public class Rigidbody : Component
 {
-    public Vector3 velocity;
-    public bool isKinematic;
+	public Vector3 velocity;
+	public bool isKinematic;
 }
 
 public class AudioSource : Behaviour
 {
-    public bool isPlaying;
-    public void Play() => isPlaying = true;
+	public void Play() { }
 }
 
 public static class PlayerPrefs
 {
-    static Dictionary<string, int> ints = new();
-    public static int GetInt(string key) => ints.TryGetValue(key, out int value) ? value : 0;
-    public static void SetInt(string key, int value) => ints[key] = value;
+	static Dictionary<string, int> ints = new();
+	public static int GetInt(string key) => ints.GetValueOrDefault(key);
+	public static void SetInt(string key, int value) => ints[key] = value;
 }
 
-public class WaitForSeconds
+public class WaitForSeconds(float seconds)
 {
-    internal float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
+	internal float seconds = seconds;
 }
 
 public static class Time
 {
-    public static float deltaTime => 0.02f;
+	public static float deltaTime => 0.02f;
 }
