@@ -86,7 +86,7 @@ public class Object
 		foreach (Component c in original.components)
 			if (!(c is Transform)) copy.Add((Component)c.MemberwiseClone());
 		copy.transform.parent = parent;
-		copy.transform.local = original.transform.local;
+		copy.transform.localPosition = original.transform.localPosition;
 		foreach (Transform child in original.transform.children) Copy(child.gameObject, copy.transform);
 		return copy;
 	}
@@ -154,29 +154,28 @@ public class MonoBehaviour : Behaviour
 // A child's position follows its parent's; rotations are kept, not composed.
 public class Transform : Component
 {
-	Transform up;
-	internal Vector3 local;
+	internal Vector3 localPosition;
 	internal List<Transform> children = new();
 	public Quaternion rotation;
 
 	public Transform parent
 	{
-		get => up;
+		get;
 		set
 		{
-			up?.children.Remove(this);
-			up = value;
+			field?.children.Remove(this);
+			field = value;
 			value?.children.Add(this);
 		}
 	}
 
 	public Vector3 position
 	{
-		get => up == null ? local : up.position + local;
-		set => local = up == null ? value : value - up.position;
+		get => parent == null ? localPosition : parent.position + localPosition;
+		set => localPosition = parent == null ? value : value - parent.position;
 	}
 
-	public Transform root => up == null ? this : up.root;
+	public Transform root => parent == null ? this : parent.root;
 	public Transform FindChild(string name) => children.Find(c => c.name == name);
 }
 
