@@ -74,7 +74,7 @@ public static class Scene
 		ui.LevelFailedPanel = Make("LevelFailed", null, false);
 		gm.ObjCounterText = Make("ObjCounter").AddComponent<Text>();
 		gm.Levels = new GameObject[10];
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < gm.Levels.Length; i++)
 		{
 			gm.Levels[i] = Make("Level", null, false);
 			Make("StartPoint", gm.Levels[i], true, new Vector3(100f * i, 0f, 0f));
@@ -116,7 +116,7 @@ public static class Scene
 		obj.AddComponent<BoxCollider>();
 		obj.AddComponent<bl_MiniMapItem>();
 		og.SpawnPoints = new Transform[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < og.SpawnPoints.Length; i++)
 			og.SpawnPoints[i] = Make("SpawnPoint", generator, true, new Vector3(0f, 0f, 40f * i + 40f)).transform;
 		gm.Enemies = new[] { Make("Enemy"), Make("Enemy") };
 		foreach (GameObject enemy in gm.Enemies)
