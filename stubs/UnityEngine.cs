@@ -182,7 +182,7 @@ public class Transform : Component
 public struct Vector3(float x, float y, float z)
 {
 	public float x = x, y = y, z = z;
-	public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+	public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 	public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
